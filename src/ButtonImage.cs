@@ -1,0 +1,89 @@
+using UnityEngine;
+
+public class ButtonImage : MonoBehaviour
+{
+    public enum Button {
+        DPAD_UP,
+        DPAD_RIGHT,
+        DPAD_DOWN,
+        DPAD_LEFT,
+        LEFT_STICK,
+        RIGHT_STICK,
+        SELECT,
+        START,
+        CROSS,
+        SQUARE,
+        TRIANGLE,
+        CIRCLE,
+        L1,
+        L2,
+        R1,
+        R2
+    };
+    public Button button;
+
+	// Use this for initialization
+	void Start () 
+	{
+        Renderer renderer = GetComponent<Renderer>();
+                string fileName = string.Empty;
+                string fileName0 = string.Empty;
+                switch (button)
+                {
+                    case Button.DPAD_UP:
+                        fileName = fileName0 + "Buttons_01";
+                        break;
+                    case Button.DPAD_RIGHT:
+                        fileName = fileName0 + "Buttons_02";
+                        break;
+                    case Button.DPAD_DOWN:
+                        fileName = fileName0 + "Buttons_03";
+                        break;
+                    case Button.DPAD_LEFT:
+                        fileName = fileName0 + "Buttons_04";
+                        break;
+                    case Button.LEFT_STICK:
+                        fileName = fileName0 + "Buttons_05";
+                        break;
+                    case Button.RIGHT_STICK:
+                        fileName = fileName0 + "Buttons_06";
+                        break;
+                    case Button.SELECT:
+                        fileName = fileName0 + "Buttons_07";
+                        break;
+                    case Button.START:
+                        fileName = fileName0 + "Buttons_08";
+                        break;
+                    case Button.CROSS:
+                        fileName = fileName0 + "Buttons_09";
+                        break;
+                    case Button.SQUARE:
+                        fileName = fileName0 + "Buttons_10";
+                        break;
+                    case Button.TRIANGLE:
+                        fileName = fileName0 + "Buttons_11";
+                        break;
+                    case Button.CIRCLE:
+                        fileName = fileName0 + "Buttons_12";
+                        break;
+                    case Button.L1:
+                        fileName = fileName0 + "Buttons_13";
+                        break;
+                    case Button.L2:
+                        break;
+                    case Button.R1:
+                        fileName = fileName0 + "Buttons_15";
+                        break;
+                    case Button.R2:
+                        break;
+                }
+                renderer.sharedMaterial.mainTexture = Resources.Load<Texture2D>(fileName);
+            
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		
+	}
+}

@@ -1,0 +1,100 @@
+using UnityEngine;
+
+/// <summary>
+/// Cloud-backed SaveManager. A load requests the cloud slot mapped from the file name, for the
+/// signed-in player's NP ID.
+/// </summary>
+public class CloudSaveManager : SaveManager
+{
+	/// <summary>
+	/// 76*1024 = 77824 bytes.
+	/// </summary>
+	const int kSaveDataMaxSize = 76*1024;
+	/// <summary>
+	/// 46*1024 = 47104 bytes.
+	/// </summary>
+	const int kGlobalDataMaxSize = 46*1024;
+	
+	
+	private uint lastErrorSCE;
+
+	public uint LastErrorSCE
+	{
+		get { return lastErrorSCE; }
+	}
+
+	// Debugging variable only.  Used to distinguish overwrite vs create issues on the cloud API
+	bool isSaveRequest = false;
+
+	
+	// Singleton.
+	
+	public static CloudSaveManager GetInstance()
+	{
+		// Searches the scene on every call and returns null when no CloudSaveManager exists.
+		return FindObjectOfType(typeof(CloudSaveManager)) as CloudSaveManager;
+	}
+	
+	public override void Start()
+	{
+		base.Start();
+	}
+
+	public static bool FileExists(string fileName)
+	{
+		return true;
+	}
+
+	
+	public override bool IsBusy()
+	{
+
+		// until the callback from the cloud api happens we're still busy
+		return base.IsBusy();
+	}
+	
+
+	
+	protected override void DoRealSave(SaveRequest sr)
+	{
+       	Debug.Log(":-) CloudSaveManager::DoRealSave");
+
+		byte[] bytes = null;
+
+		bytes = sr.bytes;
+			
+		IsSaving = true;
+			
+	
+		int slot = SaveUtils.GetCloudSlotForFileName(sr.fileName);
+       	Debug.Log(":-) CloudSlot = " + slot + " bytes lenght = " + bytes.Length);
+	}
+	
+	
+	protected override void DoRealLoad(LoadRequest loadRequest)
+	{
+		int slot = SaveUtils.GetCloudSlotForFileName(loadRequest.fileName);
+
+
+		// Starting at OK_ASYNC_QUEUED makes the loop body run at least once.
+		Sony.NP.ErrorCode error = Sony.NP.ErrorCode.OK_ASYNC_QUEUED;
+        IsSaving = true;
+		
+		// retry until we've succeeded (or failed)
+		while(error == Sony.NP.ErrorCode.OK_ASYNC_QUEUED)
+		{
+			isSaveRequest = false;
+			
+			// Without sign-in or a profile, or with restricted content, the load ends as FAILED
+			// and no request is made.
+			if (!UserManager.GetInstance().isSignedIn || !UserManager.GetInstance().hasProfile || UserManager.GetInstance().isContentRestricted)
+			{
+				error = Sony.NP.ErrorCode.FAILED;
+			}
+			else
+			{
+				error = Sony.NP.TusTss.RequestTusDataForUser(slot, UserManager.GetInstance().userProfile.npID);
+			}
+		}
+	}
+}
