@@ -1,5 +1,6 @@
 using UnityEngine;
 using Sony.NP;
+using Messages = Sony.NP.Messages;
 
 /// <summary>
 /// Holds the sign-in, profile and patch flags, which the Sony NP messages update. CloudSaveManager
