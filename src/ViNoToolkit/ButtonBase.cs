@@ -62,6 +62,26 @@ namespace ViNoToolkit{
 			}
 		}
 		
+		private void OnMouseUpAsButton(){
+			if( clickSound != null ){
+				if( clickSoundAudioSource == null ){
+					clickSoundAudioSource = gameObject.AddComponent<AudioSource>();
+				}
+				clickSoundAudioSource.clip = clickSound;
+				clickSoundAudioSource.volume = ViNoConfig.prefsSeVolume;
+				clickSoundAudioSource.Play();
+			}
+			GameObject receiver = findObjectAndSendMessage ? GameObject.Find( targetObjectName ) : eventReceiver;
+			if( receiver != null && !string.IsNullOrEmpty( sendMessage ) ){
+				if( string.IsNullOrEmpty( paramString ) ){
+					receiver.SendMessage( sendMessage );
+				}
+				else{
+					receiver.SendMessage( sendMessage, paramString );
+				}
+			}
+		}
+		
 		/// <summary>
 		/// Uses the shared touch state, not this button's touchResponse. Snaps resetTra to the
 		/// stored value, then also tweens the touched object there over one second.
