@@ -55,7 +55,7 @@ public class Localisation : Singleton<Localisation>
     {
         string retStr = string.Empty;
         //Try to get localisation string
-        m_allLoc[(int)language-1].TryGetValue(locTag, out retStr);
+        m_allLoc[(int)language].TryGetValue(locTag, out retStr);
         if (string.IsNullOrEmpty(retStr))
             retStr = locTag + ": Not found in DB";
         return retStr;
@@ -84,6 +84,7 @@ public class Localisation : Singleton<Localisation>
     {
         m_curLoc = m_allLoc[(int)langId];
         m_currentLang = langId;
+        PlayerPrefs.SetString("CurrentLanguage", langId.ToString());
     }
     public void LoadNextLang()
     {
