@@ -98,5 +98,6 @@ public class LightBarManager : MonoBehaviour {
     private void changeColor(Color color)
     {
         current = color;
+        UnityEngine.PS4.PS4Input.PadSetLightBar(0, Mathf.RoundToInt(color.r * 255), Mathf.RoundToInt(color.g * 255), Mathf.RoundToInt(color.b * 255));
     }
 }

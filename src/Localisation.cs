@@ -55,7 +55,7 @@ public class Localisation : Singleton<Localisation>
     {
         string retStr = string.Empty;
         //Try to get localisation string
-        m_allLoc[(int)language-1].TryGetValue(locTag, out retStr);
+        m_allLoc[(int)language].TryGetValue(locTag, out retStr);
         if (string.IsNullOrEmpty(retStr))
             retStr = locTag + ": Not found in DB";
         return retStr;

@@ -72,8 +72,13 @@ public static class OnScreenLog
 	public static void Add(string text) { Debug.Log(text); }
 }
 
-public static class SonyNpMain
+// The sample's host object: its OnGUI runs the menu stack, one pass per GUI call.
+public class SonyNpMain : MonoBehaviour
 {
+	public readonly SonyCrossPlatform.MenuStack menuStack = new SonyCrossPlatform.MenuStack();
+
+	void OnGUI() { menuStack.Process(); }
+
 	// Avatar picture address per local player.
 	public static readonly Dictionary<int, string> AvatarURLs = new Dictionary<int, string>();
 

@@ -33,6 +33,7 @@ namespace UnityEngine
 	{
 		public const float PI = (float)System.Math.PI;
 		public static float Sin(float f) => (float)System.Math.Sin(f);
+		public static int RoundToInt(float f) => (int)System.Math.Round(f);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * System.Math.Clamp(t, 0f, 1f);
 		public static bool Approximately(float a, float b) =>
 			System.Math.Abs(b - a) < System.Math.Max(1E-06f * System.Math.Max(System.Math.Abs(a), System.Math.Abs(b)), float.Epsilon * 8f);
