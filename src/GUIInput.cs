@@ -84,20 +84,28 @@ public class GUIInput : GUIBase
 			// Cancel is handled the same as done, so the current text is still accepted.
 			if (touchKeyboard.done || touchKeyboard.wasCanceled)
 			{
-				m_InputStr = touchKeyboard.text;
-				
-				if (!String.IsNullOrEmpty(m_InputStr) && !IsWhiteSpace(m_InputStr))
-				{
-					OnFinishedInput();
-				}
-				else
-				{
-					// Empty or all-space input is discarded, and the keyboard reopens with the
-					// default name.
-					initInputData();
-				}
+				finishInput();
 				return;
 			}
+		}
+	}
+	
+	// Also the continue button's callback: it finishes with the keyboard's current text.
+	private void finishInput()
+	{
+		if (touchKeyboard == null)
+			return;
+		m_InputStr = touchKeyboard.text;
+		
+		if (!String.IsNullOrEmpty(m_InputStr) && !IsWhiteSpace(m_InputStr))
+		{
+			OnFinishedInput();
+		}
+		else
+		{
+			// Empty or all-space input is discarded, and the keyboard reopens with the
+			// default name.
+			initInputData();
 		}
 	}
 	
@@ -110,6 +118,7 @@ public class GUIInput : GUIBase
 	{
 		varTable = flagTable;
 		this.varName = varName;
+		NameInputContinueButtonGO.MouseDownCallback = finishInput;
 		
 		initInputData();
 	}

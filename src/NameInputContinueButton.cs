@@ -7,7 +7,7 @@ public class NameInputContinueButton : MonoBehaviour
 
 	private void OnMouseDown ()
 	{
-		// A callback must be assigned before the first click, because a null delegate throws here.
+		// GUIInput.Init assigns the callback, which finishes the name input.
 		MouseDownCallback();		
 	}
 	

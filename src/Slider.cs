@@ -21,9 +21,8 @@ public class Slider : MonoBehaviour
     {
         Vector3 localPos = _knob.localPosition;
 		
-		// value is the knob's fraction of the track, not SliderPercent. For example, 0.5 gives x =
-		// 0. When minValue is above zero, the two differ.
-		localPos.x = _minX + value * _sliderLength; ;
+		// value is a SliderPercent in minValue..1, mapped back onto the track as slide does.
+		localPos.x = _minX + (value - minValue) / (1f - minValue) * _sliderLength;
 		
         _knob.localPosition = localPos;
 
