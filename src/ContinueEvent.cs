@@ -58,6 +58,7 @@ public class ContinueEvent : MonoBehaviour
 
 		if (dateTextEvtLis != null && descriptionTextEvtLis != null){
 			dateTextEvtLis.OnUpdateText(dateStr);
+			descriptionTextEvtLis.OnUpdateText(desc);
 		}
 	}
 
@@ -270,8 +271,9 @@ public class ContinueEvent : MonoBehaviour
 			Debug.Log(":-) SAVE - SaveData : " + fileName);
 			ViNoToolkit.ViNo.Save(m_info);
             
+            // Also kept as the slot's data, so saving here again asks to overwrite.
             string xmlStr =  ViNoGameSaveLoad.SerializeObject<ViNoSaveData>(
-                new ViNoSaveData{
+                m_saveData = new ViNoSaveData{
                     m_BgmName = m_info.m_BgmName,
                     m_CurrentScenarioName = m_info.m_CurrentScenarioName,
                     m_LoadedLevelIndex = m_info.m_LoadedLevelIndex,

@@ -25,7 +25,7 @@ public static class SaveUtils
             return 13; //Global Flags
 
         string tmp = fileName.Replace("SaveData", string.Empty);
-        int slot = int.Parse(tmp.Substring(0, 1));
+        int slot = int.Parse(tmp);
         return slot; 
     }
 }

@@ -188,6 +188,10 @@ namespace ViNoToolkit{
 		if (SystemUIEvent.saveMode) {
 			saveText.gameObject.SetActive(true);
 			loadText.gameObject.SetActive(false);
+			// The image a save in this panel keeps: the screen as it is when the panel opens.
+			SaveLoadPopup.s_screenshotTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+			SaveLoadPopup.s_screenshotTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+			SaveLoadPopup.s_screenshotTexture.Apply();
 		} else {
 			saveText.gameObject.SetActive(false);
 			loadText.gameObject.SetActive(true);
