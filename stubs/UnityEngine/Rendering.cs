@@ -49,7 +49,7 @@ namespace UnityEngine
 
 	public class TextMesh : Component
 	{
-		public string text { get; set; }
+		public string text { get; set; } = "";
 		public Color color { get; set; } = Color.white;
 		public int fontSize { get; set; }
 	}
