@@ -130,6 +130,10 @@ public class GalleryManager : MonoBehaviour
 		{
 			selectedSlotIdx+=12;
 		}
+		else if(page == 1 && selectedSlotIdx >= 24)
+		{
+			selectedSlotIdx-=12;
+		}
 		else if(page == 2)
 		{
 			selectedSlotIdx = 24;
