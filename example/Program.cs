@@ -32,7 +32,10 @@ static class Program
 		Make("LightBarManager").AddComponent<LightBarManager>().defaultColor = Color.white;
 		Make("TrophiesManager").AddComponent<TrophiesManager>();
 		Make("PanelManager").AddComponent<PanelManager>().panels = new System.Collections.Generic.List<Panel> { Make("BootPanel").AddComponent<Panel>() };
-		Make("ErrorDialog").AddComponent<ErrorDialog>();
+		ErrorDialog dialog = Make("ErrorDialog").AddComponent<ErrorDialog>();
+		dialog.m_panel = Make("DialogPanel", dialog.gameObject, false);
+		dialog.m_text = Make("DialogText", dialog.m_panel).AddComponent<TextMesh>();
+		dialog.m_cancelButton = Make("Cancel", dialog.m_panel);
 		GameObject scenario = Make("Scenario");
 		scenario.AddComponent<ScenarioCtrl>();
 		scenario.AddComponent<ScenarioNode>();
