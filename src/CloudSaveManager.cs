@@ -23,7 +23,7 @@ public class CloudSaveManager : SaveManager
 		get { return lastErrorSCE; }
 	}
 
-	// Debugging variable only.  Used to distinguish overwrite vs create issues on the cloud API
+	// Tells an error message whether the request in flight is a save or a load.
 	bool isSaveRequest = false;
 
 	
@@ -38,6 +38,52 @@ public class CloudSaveManager : SaveManager
 	public override void Start()
 	{
 		base.Start();
+		Sony.NP.TusTss.OnTusDataSet += OnTusDataSet;
+		Sony.NP.TusTss.OnTusDataRecieved += OnTusDataRecieved;
+		Sony.NP.TusTss.OnTusTssError += OnTusTssError;
+	}
+
+	// The platform's answers end the request in flight, as LocalSaveLoadManager ends its own.
+	void OnTusDataSet(Sony.NP.Messages.PluginMessage msg)
+	{
+		if (!IsSaving)
+			return;
+		saveJobs[0].saveRequests.RemoveAt(0);
+		if (saveJobs[0].saveRequests.Count == 0)
+			SaveJobFinished(saveJobs[0]);
+		IsSaving = false;
+	}
+
+	void OnTusDataRecieved(Sony.NP.Messages.PluginMessage msg)
+	{
+		if (!IsSaving)
+			return;
+		LoadRequest loadRequest = loadJobs[0].GetFirstUnfinishedRequest();
+		loadRequest.data = Sony.NP.TusTss.GetTusData();
+		loadRequest.complete = true;
+		if (loadJobs[0].GetFirstUnfinishedRequest() == null)
+			LoadJobFinished(loadJobs[0]);
+		IsSaving = false;
+	}
+
+	void OnTusTssError(Sony.NP.Messages.PluginMessage msg)
+	{
+		if (!IsSaving)
+			return;
+		Sony.NP.ResultCode rc = new Sony.NP.ResultCode();
+		Sony.NP.TusTss.GetLastError(ref rc);
+		lastErrorSCE = unchecked((uint)rc.lastErrorSCE);
+		if (isSaveRequest)
+		{
+			saveJobs[0].failed = true;
+			SaveJobFinished(saveJobs[0]);
+		}
+		else
+		{
+			loadJobs[0].failed = true;
+			LoadJobFinished(loadJobs[0]);
+		}
+		IsSaving = false;
 	}
 
 	public static bool FileExists(string fileName)
@@ -68,6 +114,9 @@ public class CloudSaveManager : SaveManager
 	
 		int slot = SaveUtils.GetCloudSlotForFileName(sr.fileName);
        	Debug.Log(":-) CloudSlot = " + slot + " bytes lenght = " + bytes.Length);
+		isSaveRequest = true;
+		if (Sony.NP.TusTss.SetTusData(slot, bytes) != Sony.NP.ErrorCode.OK)
+			OnTusTssError(null);
 	}
 	
 	
@@ -95,6 +144,13 @@ public class CloudSaveManager : SaveManager
 			{
 				error = Sony.NP.TusTss.RequestTusDataForUser(slot, UserManager.GetInstance().userProfile.npID);
 			}
+		}
+
+		if (error != Sony.NP.ErrorCode.OK)
+		{
+			loadJobs[0].failed = true;
+			LoadJobFinished(loadJobs[0]);
+			IsSaving = false;
 		}
 	}
 }

@@ -48,6 +48,7 @@ public class TrophiesManager : MonoBehaviour
 
 	public static void RegisterTrophyPack()
 	{
+		Sony.NP.Trophies.RegisterTrophyPack();
 	}
 	
 	public void unlockAchievement(string achievementName)

@@ -35,6 +35,15 @@ public class UserManager : MonoBehaviour {
 		_isNPInitialized = false;
 		_isPatchRequired = false;
 
+		Main.OnNPInitialized += OnNPInitialized;
+		User.OnSignedIn += OnSignedIn;
+		User.OnSignedOut += OnSignedOut;
+		User.OnSignInError += OnSignInError;
+		User.OnGotUserProfile += OnUserGotProfile;
+		User.OnUserProfileError += OnUserProfileError;
+		Sony.NP.System.OnConnectionDown += OnConnectionDown;
+		Main.Initialize();
+
 		//Enable debug logging (optional)
 		GooglePlayGames.PlayGamesPlatform.DebugLogEnabled = true;
 		

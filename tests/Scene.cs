@@ -10,26 +10,30 @@ public abstract class SceneTest
 {
 	protected readonly string data;
 
+	static System.Collections.Generic.Dictionary<FieldInfo, object> initial;
+
 	protected SceneTest()
 	{
 		EngineHost.Reset();
-		foreach (Assembly asm in new[] { typeof(Localisation).Assembly, typeof(FlagTable).Assembly })
-			foreach (Type t in asm.GetTypes())
-				if (!t.ContainsGenericParameters && t.Namespace != "UnityEngine")
-					ResetStatics(t.BaseType != null && t.BaseType.IsGenericType && !t.BaseType.ContainsGenericParameters ? new[] { t, t.BaseType } : new[] { t });
+		if (initial == null)
+		{
+			initial = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+			foreach (Assembly asm in new[] { typeof(Localisation).Assembly, typeof(FlagTable).Assembly })
+				foreach (Type t in asm.GetTypes())
+					if (!t.ContainsGenericParameters && t.Namespace != "UnityEngine")
+						foreach (Type s in t.BaseType != null && t.BaseType.IsGenericType && !t.BaseType.ContainsGenericParameters ? new[] { t, t.BaseType } : new[] { t })
+						{
+							System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(s.TypeHandle);
+							foreach (FieldInfo f in s.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+								if (!f.IsLiteral && !f.IsInitOnly) initial[f] = f.GetValue(null);
+						}
+		}
+		// Statics go back to their first values; collections start empty again.
+		foreach (var pair in initial)
+			pair.Key.SetValue(null, pair.Value is System.Collections.ICollection && !(pair.Value is Array) ? Activator.CreateInstance(pair.Value.GetType()) : pair.Value);
 		data = Path.Combine(Path.GetTempPath(), "vn-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
 		EngineHost.SetPersistentDataPath(data);
-	}
-
-	static void ResetStatics(Type[] types)
-	{
-		foreach (Type t in types)
-		{
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
-		}
 	}
 
 	/// <summary>A new active object, under parent when given.</summary>

@@ -223,6 +223,9 @@ namespace Sony.NP
 			if (User.IsSignedIn) User.SignOut();
 		}
 
+		// The next TUS data write ends in OnTusTssError with this SCE code instead of being stored.
+		public static void FailNextTusSet(int sce) { TusTss.failNextSet = sce; }
+
 		public static void SetTitleStorage(byte[] data) { TusTss.tssData = data; }
 
 		public static string BrowsedCategory { get { return Commerce.browsed; } }

@@ -31,6 +31,7 @@ namespace Sony.NP
 			OnTusVariablesRecieved, OnTssDataRecieved, OnTssNoData, OnTusTssError;
 
 		internal static byte[] tssData;
+		internal static int failNextSet;                           // nonzero: the next SetTusData is refused with it
 		static Dictionary<string, byte[]> data;                    // "owner/slot"
 		static Dictionary<string, TusRetrievedVariable> variables; // "owner/slot"
 		static byte[] gotData, gotTss;
@@ -44,6 +45,7 @@ namespace Sony.NP
 			OnTusDataSet = OnTusDataRecieved = OnTusVariablesSet = OnTusVariablesModified = null;
 			OnTusVariablesRecieved = OnTssDataRecieved = OnTssNoData = OnTusTssError = null;
 			tssData = gotData = gotTss = null;
+			failNextSet = 0;
 			data = new Dictionary<string, byte[]>();
 			variables = new Dictionary<string, TusRetrievedVariable>();
 			gotVariables = new TusRetrievedVariable[0];
@@ -61,6 +63,12 @@ namespace Sony.NP
 		public static ErrorCode SetTusData(int slot, byte[] bytes)
 		{
 			if (!Begin()) return lastError.lastError;
+			if (failNextSet != 0)
+			{
+				lastError = new ResultCode("TusTss", ErrorCode.FAILED, failNextSet);
+				failNextSet = 0;
+				return End(OnTusTssError, MessageType.TusTssError);
+			}
 			data[Key(Owner(User.NpID), slot)] = (byte[])bytes.Clone();
 			return End(OnTusDataSet, MessageType.TusDataSet);
 		}
