@@ -148,6 +148,7 @@ public class CloudSaveManager : SaveManager
 
 		if (error != Sony.NP.ErrorCode.OK)
 		{
+			lastErrorSCE = 0;
 			loadJobs[0].failed = true;
 			LoadJobFinished(loadJobs[0]);
 			IsSaving = false;

@@ -454,6 +454,7 @@ public class ContinueEvent : MonoBehaviour
                 // Global flags are merged before the local write, so the local GlobalFlag file
                 // written next includes the downloaded data.
                 GlobalFlagsManager.MergeIntoGlobalData(globalData);
+                globalXmlStr = ViNoGameSaveLoad.SerializeObject<ViNoToolkit.FlagTableData>(GlobalFlagsManager.globalFlagsData);
                 
                 Texture2D tm = Resources.Load("UI/CloudSaveSlotIcon") as Texture2D;        
                 //Attach another save
