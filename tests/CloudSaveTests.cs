@@ -10,7 +10,7 @@ public class CloudSaveTests : SceneTest
 	UserManager user;
 	ContinueEvent slot;
 	ErrorDialog dlg;
-	Panel panel;
+	OnActiveSaveLoadPanel panel;
 	GameObject popup, sync, ok;
 
 	GameObject Btn(string name, GameObject parent, GameObject receiver, string msg)
@@ -22,46 +22,55 @@ public class CloudSaveTests : SceneTest
 		return go;
 	}
 
-	// The boot scene's managers, then the save/load panel's first slot with its popup.
+	// The boot managers, the save/load panel (one page, one slot) with its popup, opened in save or load mode.
 	void Scene(bool save)
 	{
+		EngineHost.SetScreen(32, 18);
 		Add<Localisation>("Localisation");
 		Add<LocalSaveLoadManager>("LocalSaveLoadManager");
 		Add<CloudSaveManager>("CloudSaveManager");
 		Add<GlobalFlagsManager>("GlobalFlagsManager");
 		user = Add<UserManager>("UserManager");
+		Add<ScenarioNode>("Scenario");
 		dlg = Add<ErrorDialog>("ErrorDialog");
-		dlg.m_panel = Make("Panel", dlg.gameObject);
+		dlg.m_panel = Make("Dialog", dlg.gameObject);
 		dlg.m_text = Make("Text", dlg.m_panel).AddComponent<TextMesh>();
 		ok = Btn("OK", dlg.m_panel, dlg.gameObject, "OnClickOK");
 		dlg.m_cancelButton = Btn("Cancel", dlg.m_panel, dlg.gameObject, "OnClickCancel");
 		dlg.m_panel.SetActive(false);
-		Add<ScenarioNode>("Scenario");
-		panel = Add<Panel>("SaveLoadPanel");
-		Add<PanelManager>("PanelManager").panels = new List<Panel> { panel };
-		popup = Make("Popup", panel.gameObject);
+		GameObject sp = Make("SaveLoadPanel");
+		sp.SetActive(false);
+		panel = sp.AddComponent<OnActiveSaveLoadPanel>();
+		panel.saveText = Add<ViNoTextBox>("SaveText", sp);
+		panel.loadText = Add<ViNoTextBox>("LoadText", sp);
+		GameObject page = Make("Page", sp);
+		Make("TextMesh", page);
+		panel.m_pages = new[] { page };
+		popup = Make("Popup");
 		popup.SetActive(false);
 		SaveLoadPopup p = popup.AddComponent<SaveLoadPopup>();
 		popup.AddComponent<ClickAction>();
 		p.local = Make("Local", popup).AddComponent<FEUITextMeshLoc>();
-		p.cloud = Make("Cloud", popup).AddComponent<FEUITextMeshLoc>();
 		sync = Btn("Sync", popup, popup, "OnClickSync");
-		Add<ViNoEventManager>("Events").entries.Add(new ViNoEventManager.Entry { eventName = "CloseSaveLoadPopupPanel", receiver = popup, method = "OnClickDeactivate" });
-		slot = Add<ContinueEvent>("Slot1", panel.gameObject);
+		p.cloud = sync.AddComponent<FEUITextMeshLoc>();
+		GameObject item = Btn("TextBoxItem1", page, null, "doOnClickContinue");
+		item.GetComponent<ButtonBase>().eventReceiver = item;
+		slot = item.AddComponent<ContinueEvent>();
 		slot.m_popupPanel = popup; slot.fileName = "SaveData1"; slot.m_slotId = 1;
-		slot.m_screenShot = Make("Shot", slot.gameObject);
+		slot.m_screenShot = Make("Screenshot", item);
 		slot.m_screenShot.AddComponent<MeshRenderer>();
-		SystemUIEvent.saveMode = save; SaveLoadPopup.s_screenshotTexture = new Texture2D(4, 4); //TEMP
-		EngineHost.Frame(2);
-		slot.TryLoadXML();
-		EngineHost.Frame(2);
+		Add<ViNoEventManager>("Events").entries.Add(new ViNoEventManager.Entry { eventName = "CloseSaveLoadPopupPanel", receiver = popup, method = "OnClickDeactivate" });
+		Add<SystemUIEvent>("SystemUI").saveLoadPanel = sp;
+		Add<PanelManager>("PanelManager").panels = new List<Panel> { Add<Panel>("StoryPanel"), panel };
+		EngineHost.Frame();
+		SystemUIEvent.Instance.ShowSaveLoadPanel(save);
+		EngineHost.Frame(3);
 	}
 
-	// The player opens the slot's popup and presses its sync button.
+	// The player picks the slot and presses the popup's sync button.
 	void Sync()
 	{
-		slot.doOnClickContinue();
-		EngineHost.Frame();
+		EngineHost.Click(slot.gameObject);
 		EngineHost.Click(sync);
 		EngineHost.Frame(10);
 	}
@@ -73,8 +82,6 @@ public class CloudSaveTests : SceneTest
 		return t.stringValues;
 	}
 
-	Texture Shot { get { return slot.m_screenShot.GetComponent<Renderer>().materials[0].mainTexture; } }
-
 	[Fact]
 	public void CloudSaveThenDownloadInAnotherRunBringsTheSlotBack()
 	{
@@ -84,6 +91,7 @@ public class CloudSaveTests : SceneTest
 		Sync();
 		Assert.False(popup.activeSelf);
 		Assert.False(CloudSaveManager.GetInstance().IsBusy());
+		Assert.True(ExternalAccessor.IsSaveDataFileExists("SaveData1"));
 		string date = slot.m_info.m_Date;
 
 		EngineHost.Reset();
@@ -100,7 +108,7 @@ public class CloudSaveTests : SceneTest
 		Assert.Equal(new[] { "1", "1", "1" }, new[] { merged.GetStringValue("GLOBAL_END1"), merged.GetStringValue("GLOBAL_END2"), merged.GetStringValue("GLOBAL_MINE") });
 		Assert.Contains("GLOBAL_MINE", File.ReadAllText(Application.persistentDataPath + "/HB/GlobalFlag"));
 		Assert.True(ExternalAccessor.IsSaveDataFileExists("SaveData1Img"));
-		Assert.Equal("CloudSaveSlotIcon", Shot.name);
+		Assert.Equal("CloudSaveSlotIcon", slot.m_screenShot.GetComponent<Renderer>().material.mainTexture.name);
 		Assert.False(popup.activeSelf);
 		Assert.True(panel.isActive());
 		Assert.Empty(EngineHost.Errors);
