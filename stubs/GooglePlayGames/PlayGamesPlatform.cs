@@ -14,7 +14,6 @@ namespace GooglePlayGames
 		public bool authenticated;
 		public readonly List<(string id, double progress)> reports = new List<(string id, double progress)>();
 
-		// Starts a fresh session (nothing signed in or reported) and makes it the active social platform.
 		public static PlayGamesPlatform Activate()
 		{
 			Instance = new PlayGamesPlatform();

@@ -51,8 +51,6 @@ namespace Sony.NP
 		{
 			PluginMessage.Raise(OnNPInitialized, MessageType.NPInitialized);
 		}
-
-		internal static void Reset() { OnNPInitialized = null; }
 	}
 
 	public static class User
@@ -188,21 +186,11 @@ namespace Sony.NP
 			TrophyPackRegistered = true;
 			return ErrorCode.OK;
 		}
-
-		internal static void Reset() { TrophyPackRegistered = false; }
 	}
 
 	// Host controls for the example and tests: the console's user, sign-out, network loss.
 	public static class PlatformHost
 	{
-		// Back to start-up: handlers dropped, one user "Player1" (18, unrestricted) present but not signed in,
-		// network up, no cloud data, no title storage.
-		public static void Reset()
-		{
-			Main.Reset(); System.Reset(); User.Reset(); TusTss.Reset(); Trophies.Reset();
-			Commerce.browsed = null;
-		}
-
 		// The user's NP ID is the online ID's bytes.
 		public static void SetUserProfile(string onlineId, int age, bool contentRestricted)
 		{

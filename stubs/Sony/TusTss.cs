@@ -1,5 +1,5 @@
 // Stand-in for the console network platform plugin (Sony.NP): title user storage (per-user data slots and
-// variables) and title small storage, kept in memory for the life of the process (until PlatformHost.Reset).
+// variables) and title small storage, kept in memory for the life of the process.
 using System.Collections.Generic;
 using System.Text;
 using Sony.NP.Messages;

@@ -9,7 +9,7 @@ public static class SteamManager
 
 namespace Steamworks
 {
-	public enum EResult { k_EResultOK = 1, k_EResultFail = 2, k_EResultInvalidParam = 8 }
+	public enum EResult { k_EResultOK = 1, k_EResultInvalidParam = 8 }
 
 	public struct CGameID
 	{

@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, LinuxPlayer = 13 }
+	public enum RuntimePlatform { LinuxPlayer = 13 }
 
 	public static partial class Application
 	{

@@ -42,8 +42,6 @@ namespace UnityEngine
 			if (g is object) g.keep = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-
 		// A GameObject (or a component's whole object) is copied with its children and its components' serialised fields;
 		// references inside the copied tree point to the copies.
 		public static Object Instantiate(Object original)
@@ -148,8 +146,6 @@ namespace UnityEngine
 			EngineHost.Refresh(this);
 		}
 
-		public bool CompareTag(string t) => tag == t;
-
 		public Component AddComponent(Type type)
 		{
 			var c = (Component)Activator.CreateInstance(type, true);
@@ -165,12 +161,6 @@ namespace UnityEngine
 		{
 			foreach (Component c in components) if (c is T t) return t;
 			return default(T);
-		}
-
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
-			return null;
 		}
 
 		public Component GetComponent(string type)
@@ -204,7 +194,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName) => EngineHost.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => EngineHost.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => EngineHost.Send(this, methodName, value, true, options);
-		public void SendMessage(string methodName, SendMessageOptions options) => EngineHost.Send(this, methodName, null, false, options);
 	}
 
 	public class Component : Object
@@ -212,19 +201,14 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject is null ? base.name : gameObject.name; set => gameObject.name = value; }
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public bool CompareTag(string t) => gameObject.tag == t;
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public Component GetComponent(string type) => gameObject.GetComponent(type);
 		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
 		public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
-		public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
 	}
 
 	public class Behaviour : Component

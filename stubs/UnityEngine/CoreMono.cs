@@ -9,12 +9,12 @@ namespace UnityEngine
 		// Runs to the first yield at once; the rest is stepped by the player loop.
 		public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.Run(this, routine);
 
-		// The method is found by name at any visibility and takes no argument or the given one.
-		public Coroutine StartCoroutine(string methodName, object value = null)
+		// The method is found by name at any visibility and takes no argument.
+		public Coroutine StartCoroutine(string methodName)
 		{
 			foreach (MethodInfo m in EngineHost.Methods(GetType(), methodName))
-				if (EngineHost.Fits(m, value, value != null))
-					return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
+				if (m.GetParameters().Length == 0)
+					return StartCoroutine((IEnumerator)m.Invoke(this, null));
 			System.Console.Out.WriteLine("Error: Coroutine '" + methodName + "' couldn't be started!");
 			return null;
 		}
@@ -40,10 +40,8 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	// Done at once unless its maker says otherwise.
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get; internal set; } = true;
-		public float progress => isDone ? 1f : 0f;
+		public bool isDone => true;
 	}
 }

@@ -28,16 +28,13 @@ namespace UnityEngine
 			set => euler = new Vector3(Wrap(value.x), Wrap(value.y), Wrap(value.z));
 		}
 
-		public Vector3 localEulerAngles { get => eulerAngles; set => eulerAngles = value; }
+		public Vector3 localEulerAngles { set => eulerAngles = value; }
 
 		static float Wrap(float a) => (a % 360f + 360f) % 360f;
 
 		public void Rotate(Vector3 axis, float angle) => eulerAngles = euler + axis * angle;
 
 		public Transform parent { get => up; set => SetParent(value, true); }
-		public Transform root => up is null ? this : up.root;
-
-		public void SetParent(Transform p) => SetParent(p, true);
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -50,7 +47,6 @@ namespace UnityEngine
 		}
 
 		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 
 		// Finds a child by name, or a descendant by a path such as "a/b"; inactive ones too.
 		public Transform Find(string name)

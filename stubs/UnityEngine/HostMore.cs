@@ -14,12 +14,6 @@ namespace UnityEngine
 			TouchScreenKeyboard.open.active = false;
 		}
 
-		public static void CancelKeyboard()
-		{
-			TouchScreenKeyboard.open.wasCanceled = true;
-			FinishKeyboard();
-		}
-
 		public static void SetScreen(int width, int height)
 		{
 			Screen.width = width;

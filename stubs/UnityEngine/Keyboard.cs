@@ -10,7 +10,7 @@ namespace UnityEngine
 		public string text { get; set; }
 		public bool active { get; set; }
 		public bool done { get; internal set; }
-		public bool wasCanceled { get; internal set; }
+		public bool wasCanceled { get; }
 
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default,
 			bool autocorrection = true, bool multiline = false, bool secure = false)

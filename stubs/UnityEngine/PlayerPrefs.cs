@@ -1,6 +1,5 @@
 // Stand-in for the engine (UnityEngine): PlayerPrefs, kept in a file under persistentDataPath.
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text.Json;
 
@@ -11,7 +10,7 @@ namespace UnityEngine
 		static Dictionary<string, string> prefs;
 		static string loadedFrom;
 
-		// Each value is kept with a type letter in front: s string, i int, f float.
+		// Each value is kept with a type letter in front: s string.
 		static Dictionary<string, string> Prefs
 		{
 			get
@@ -33,12 +32,6 @@ namespace UnityEngine
 
 		public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
 		public static void SetString(string key, string value) => Set(key, 's', value);
-		public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string v ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-		public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
-		public static float GetFloat(string key, float defaultValue = 0f) => Get(key, 'f') is string v ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-		public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
-		public static bool HasKey(string key) => Prefs.ContainsKey(key);
-		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
 		public static void Save() { var p = Prefs; File.WriteAllText(loadedFrom, JsonSerializer.Serialize(p)); }
 	}
 }

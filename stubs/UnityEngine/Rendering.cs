@@ -20,7 +20,6 @@ namespace UnityEngine
 		public Color color { get => colors["_Color"]; set => colors["_Color"] = value; }
 		public Texture mainTexture { get; set; }
 		public void SetColor(string name, Color value) => colors[name] = value;
-		public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : default;
 	}
 
 	// material and materials give this renderer's own copies (made on first use, as the engine does); sharedMaterial
@@ -31,11 +30,10 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 		public Material material { get => Own(0); set => mats[0] = value; }
-		public Material sharedMaterial { get => mats[0]; set => mats[0] = value; }
+		public Material sharedMaterial => mats[0];
 		public Material[] materials
 		{
 			get { for (int i = 0; i < mats.Length; i++) Own(i); return mats; }
-			set => mats = value;
 		}
 
 		Material Own(int i)

@@ -5,7 +5,7 @@ using BigGustave;
 namespace UnityEngine
 {
 	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum FilterMode { Bilinear = 1 }
 
 	public class Texture : Object
 	{

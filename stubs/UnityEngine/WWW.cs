@@ -1,7 +1,6 @@
 // Stand-in for the engine (UnityEngine): WWW for local files, done at once.
 using System;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -10,9 +9,7 @@ namespace UnityEngine
 		const string Jar = "!/assets/";
 
 		public byte[] bytes { get; } = new byte[0];
-		public string error { get; }
 		public bool isDone => true;
-		public string text => Encoding.UTF8.GetString(bytes);
 
 		// A jar URL names a file packed into the player; here it is read from streamingAssetsPath.
 		public WWW(string url)
@@ -22,11 +19,7 @@ namespace UnityEngine
 				path = Path.Combine(Application.streamingAssetsPath, url.Substring(url.IndexOf(Jar) + Jar.Length));
 			else if (url.StartsWith("file://"))
 				path = url.Substring("file://".Length);
-			if (path == null)
-				error = "Unsupported URL: " + url;
-			else if (!File.Exists(path))
-				error = "Couldn't open file " + path;
-			else
+			if (path != null && File.Exists(path))
 				bytes = File.ReadAllBytes(path);
 		}
 

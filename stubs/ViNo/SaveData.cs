@@ -37,7 +37,6 @@ namespace ViNoToolkit
 {
 	public static class ViNo
 	{
-		// Stamps the info with the time and where the running scenario is.
 		public static void Save(ViNoSaveInfo info)
 		{
 			info.m_Date = DateTime.Now.ToString("yyyy/MM/dd HH:mm", CultureInfo.InvariantCulture);

@@ -28,7 +28,6 @@ public class ScenarioCtrl : MonoBehaviour
 		get { return FindObjectOfType(typeof(ScenarioCtrl)) as ScenarioCtrl; }
 	}
 
-	// Puts the saved flags back into the running scenario and loads the saved level.
 	public void DoContinue()
 	{
 		ScenarioNode scenario = ScenarioNode.Instance;

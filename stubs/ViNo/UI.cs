@@ -87,7 +87,6 @@ public class ViNoTextBox : MonoBehaviour
 	public bool reachedEnd;
 }
 
-// Shows the text it is given on its TextMesh, if it has one.
 public class ViNoTextEventListener : MonoBehaviour
 {
 	public string text = string.Empty;
