@@ -13,15 +13,6 @@ public class CloudSaveTests : SceneTest
 	OnActiveSaveLoadPanel panel;
 	GameObject popup, sync, ok;
 
-	GameObject Btn(string name, GameObject parent, GameObject receiver, string msg)
-	{
-		GameObject go = Make(name, parent);
-		go.AddComponent<BoxCollider>();
-		ButtonBase b = go.AddComponent<ButtonBase>();
-		b.eventReceiver = receiver; b.sendMessage = msg;
-		return go;
-	}
-
 	// The boot managers, the save/load panel (one page, one slot) with its popup, opened in save or load mode.
 	void Scene(bool save)
 	{
@@ -32,12 +23,8 @@ public class CloudSaveTests : SceneTest
 		Add<GlobalFlagsManager>("GlobalFlagsManager");
 		user = Add<UserManager>("UserManager");
 		Add<ScenarioNode>("Scenario");
-		dlg = Add<ErrorDialog>("ErrorDialog");
-		dlg.m_panel = Make("Dialog", dlg.gameObject);
-		dlg.m_text = Make("Text", dlg.m_panel).AddComponent<TextMesh>();
-		ok = Btn("OK", dlg.m_panel, dlg.gameObject, "OnClickOK");
-		dlg.m_cancelButton = Btn("Cancel", dlg.m_panel, dlg.gameObject, "OnClickCancel");
-		dlg.m_panel.SetActive(false);
+		dlg = Dialog();
+		ok = dlg.m_panel.transform.Find("OK").gameObject;
 		GameObject sp = Make("SaveLoadPanel");
 		sp.SetActive(false);
 		panel = sp.AddComponent<OnActiveSaveLoadPanel>();
@@ -51,9 +38,9 @@ public class CloudSaveTests : SceneTest
 		SaveLoadPopup p = popup.AddComponent<SaveLoadPopup>();
 		popup.AddComponent<ClickAction>();
 		p.local = Make("Local", popup).AddComponent<FEUITextMeshLoc>();
-		sync = Btn("Sync", popup, popup, "OnClickSync");
+		sync = Button("Sync", popup, popup, "OnClickSync");
 		p.cloud = sync.AddComponent<FEUITextMeshLoc>();
-		GameObject item = Btn("TextBoxItem1", page, null, "doOnClickContinue");
+		GameObject item = Button("TextBoxItem1", page, null, "doOnClickContinue");
 		item.GetComponent<ButtonBase>().eventReceiver = item;
 		slot = item.AddComponent<ContinueEvent>();
 		slot.m_popupPanel = popup; slot.fileName = "SaveData1"; slot.m_slotId = 1;

@@ -26,12 +26,9 @@ public class LocalSaveTests : SceneTest
 		Add<GlobalFlagsManager>("GlobalFlagsManager", root);
 		scenario = Add<ScenarioNode>("Scenario", root);
 		scenario.gameObject.AddComponent<ScenarioCtrl>();
-		dlg = Add<ErrorDialog>("ErrorDialog", root);
-		dlg.m_panel = Make("Dialog", dlg.gameObject);
-		dlg.m_text = Make("Text", dlg.m_panel).AddComponent<TextMesh>();
-		ok = Button("OK", dlg.m_panel, dlg.gameObject, "OnClickOK");
-		dlg.m_cancelButton = cancel = Button("Cancel", dlg.m_panel, dlg.gameObject, "OnClickCancel");
-		dlg.m_panel.SetActive(false);
+		dlg = Dialog(root);
+		ok = dlg.m_panel.transform.Find("OK").gameObject;
+		cancel = dlg.m_cancelButton;
 		panel = Make("SaveLoadPanel", root);
 		panel.SetActive(false);
 		sl = panel.AddComponent<OnActiveSaveLoadPanel>();
@@ -68,16 +65,6 @@ public class LocalSaveTests : SceneTest
 		Add<SystemUIEvent>("SystemUI", root).saveLoadPanel = panel;
 		Add<PanelManager>("PanelManager", root).panels = new List<Panel> { Add<Panel>("StoryPanel", root), sl };
 		EngineHost.Frame();
-	}
-
-	static GameObject Button(string name, GameObject parent, GameObject receiver, string msg)
-	{
-		GameObject go = Make(name, parent);
-		go.AddComponent<BoxCollider>();
-		ButtonBase b = go.AddComponent<ButtonBase>();
-		b.eventReceiver = receiver;
-		b.sendMessage = msg;
-		return go;
 	}
 
 	void Open(bool save)

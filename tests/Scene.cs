@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using ViNoToolkit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -48,5 +49,28 @@ public abstract class SceneTest
 	protected static T Add<T>(string name, GameObject parent = null) where T : Component
 	{
 		return Make(name, parent).AddComponent<T>();
+	}
+
+	/// <summary>A clickable ButtonBase that sends msg to receiver.</summary>
+	protected static GameObject Button(string name, GameObject parent, GameObject receiver, string msg)
+	{
+		GameObject go = Make(name, parent);
+		go.AddComponent<BoxCollider>();
+		ButtonBase b = go.AddComponent<ButtonBase>();
+		b.eventReceiver = receiver;
+		b.sendMessage = msg;
+		return go;
+	}
+
+	/// <summary>An ErrorDialog with its hidden panel, text and OK and Cancel buttons.</summary>
+	protected static ErrorDialog Dialog(GameObject parent = null)
+	{
+		ErrorDialog dlg = Add<ErrorDialog>("ErrorDialog", parent);
+		dlg.m_panel = Make("Dialog", dlg.gameObject);
+		dlg.m_text = Make("Text", dlg.m_panel).AddComponent<TextMesh>();
+		Button("OK", dlg.m_panel, dlg.gameObject, "OnClickOK");
+		dlg.m_cancelButton = Button("Cancel", dlg.m_panel, dlg.gameObject, "OnClickCancel");
+		dlg.m_panel.SetActive(false);
+		return dlg;
 	}
 }
