@@ -236,6 +236,7 @@ public class ContinueEvent : MonoBehaviour
             
             byte[] screenshotBytes = SaveLoadPopup.s_screenshotTexture.EncodeToPNG();
             
+            GlobalFlagsManager.MergeIntoGlobalData(ViNoGameSaveLoad.DeserializeObject<ViNoToolkit.FlagTableData>(flagXml) as ViNoToolkit.FlagTableData);
             string globalFlagXmlStr =  ViNoGameSaveLoad.SerializeObject<ViNoToolkit.FlagTableData>(
                 GlobalFlagsManager.globalFlagsData
             );
@@ -291,6 +292,7 @@ public class ContinueEvent : MonoBehaviour
             
             byte[] screenshotBytes = SaveLoadPopup.s_screenshotTexture.EncodeToPNG();
             
+            GlobalFlagsManager.MergeIntoGlobalData(ViNoGameSaveLoad.DeserializeObject<ViNoToolkit.FlagTableData>(flagXml) as ViNoToolkit.FlagTableData);
             string globalFlagXmlStr =  ViNoGameSaveLoad.SerializeObject<ViNoToolkit.FlagTableData>(
                 GlobalFlagsManager.globalFlagsData
             );

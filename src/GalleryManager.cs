@@ -44,6 +44,9 @@ public class GalleryManager : MonoBehaviour
 		if(sN != null && sN.flagTable != null)
 		{
 			sN.flagTable.ClearFlags();
+			if(GlobalFlagsManager.globalFlagsData != null)
+				foreach(FlagTable.Flag f in GlobalFlagsManager.globalFlagsData.stringValues)
+					sN.flagTable.SetStringValue(f.m_FlagName, f.theValue);
 
 			sN.flagTable.SetStringValue("loadScript", m_startScript);
 			m_sn = sN;

@@ -23,6 +23,12 @@ public class GalleryTests : SceneTest, IDisposable
 		Directory.CreateDirectory(res);
 		for (int i = 0; i < 3; i++)
 			File.WriteAllBytes(Path.Combine(res, pngs[i] + ".png"), new Texture2D(40 + i, 30).EncodeToPNG());
+		Directory.CreateDirectory(Path.Combine(data, "HB"));
+		using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(data, "HB", "GlobalFlag"))))
+			w.Write(ViNoGameSaveLoad.SerializeObject(new FlagTableData { stringValues = new[] { new FlagTable.Flag { m_FlagName = "GLOBAL_cg3", theValue = "1" } } }));
+		Add<LocalSaveLoadManager>("Local");
+		Add<GlobalFlagsManager>("GlobalFlags");
+		EngineHost.Frame(2);
 		gm = Add<GalleryManager>("Gallery");
 		gm.m_galleryImage = new Transform[25];
 		gm.m_pageContainers = new Transform[3];
@@ -73,6 +79,8 @@ public class GalleryTests : SceneTest, IDisposable
 	{
 		Assert.False(flags.HasFlag("old"));
 		Assert.Equal("ScenarioScripts/gallery", flags.GetStringValue("loadScript"));
+		Assert.Equal(Color.white, img[3].GetComponent<Renderer>().material.color);
+		Assert.Equal(Color.black, img[4].GetComponent<Renderer>().material.color);
 		flags.SetStringValue("GLOBAL_cg0", "1");
 		EngineHost.Frame();
 		Assert.Equal(Color.black, img[0].GetComponent<Renderer>().material.color);

@@ -112,9 +112,12 @@ public class LocalSaveTests : SceneTest
 	public void SavingOverAUsedSlotAsksFirst()
 	{
 		Open(true);
+		scenario.flagTable.SetStringValue("GLOBAL_x", "1");
+		scenario.flagTable.SetStringValue("hp", "4");
 		Save(0);
 		byte[] before = File.ReadAllBytes(Hb("SaveData1"));
 		scenario.flagTable.SetStringValue("hp", "5");
+		scenario.flagTable.SetStringValue("GLOBAL_x", "0");
 		Choose(0);
 		Assert.True(dlg.m_panel.activeSelf);
 		Assert.Equal("Overwrite this save?", dlg.m_text.text);
@@ -126,6 +129,10 @@ public class LocalSaveTests : SceneTest
 		EngineHost.Click(ok);
 		Assert.True(EngineHost.RunUntil(() => !popup.activeSelf, 20));
 		Assert.NotEqual(before, File.ReadAllBytes(Hb("SaveData1")));
+		FlagTable global = ScriptableObject.CreateInstance<FlagTable>();
+		global.Load(ViNoGameSaveLoad.DeserializeObject<FlagTableData>(new BinaryReader(new MemoryStream(File.ReadAllBytes(Hb("GlobalFlag")))).ReadString()) as FlagTableData);
+		Assert.Equal("1", global.GetStringValue("GLOBAL_x"));
+		Assert.False(global.HasFlag("hp"));
 		Assert.Empty(EngineHost.Errors);
 	}
 
