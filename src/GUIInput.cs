@@ -68,6 +68,9 @@ public class GUIInput : GUIBase
 		}
 		else
 		{
+			// The keyboard dropped while a panel was open is opened again.
+			if (m_hideInput)
+				initInputData();
 			HideInput(false);
 			Input.imeCompositionMode = IMECompositionMode.On;
 		}

@@ -131,5 +131,9 @@ public class MouseOverHighlight : MonoBehaviour
                 m_highlight.gameObject.SetActive(m_onOff);
             }
         }
+        else if (m_highlight != null)
+        {
+            m_highlight.gameObject.SetActive(m_shouldHighlight);
+        }
     }
 }

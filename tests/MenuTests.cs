@@ -136,6 +136,8 @@ public class MenuTests : SceneTest
 		EngineHost.Frame();
 	}
 
+	Color Border(int i) => slots[i].transform.Find("Screenshot Border").GetComponent<Renderer>().material.color;
+
 	[Fact]
 	public void SelectionMovesOnTheGridWithoutLeavingIt()
 	{
@@ -143,9 +145,13 @@ public class MenuTests : SceneTest
 		foreach (KeyCode k in new[] { KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.DownArrow })
 			Step(1, key: k);
 		Assert.Equal(5, panel.m_currentItem);
+		Assert.NotEqual(Border(1), Border(5));
+		Assert.Equal(Border(0), Border(1));
 		foreach (KeyCode k in new[] { KeyCode.LeftArrow, KeyCode.LeftArrow, KeyCode.LeftArrow, KeyCode.UpArrow })
 			Step(1, key: k);
 		Assert.Equal(0, panel.m_currentItem);
+		Assert.NotEqual(Border(1), Border(0));
+		Assert.Equal(Border(5), Border(1));
 		Step(60, "JoystickVertical", 1f);
 		Step(1, "DPadHorizontal", -1f);
 		Assert.Equal(3, panel.m_currentItem);
@@ -244,6 +250,7 @@ public class MenuTests : SceneTest
 		TextMesh tm = Add<TextMesh>("TextMesh", item);
 		tm.text = "<color=#ffffff>New game</color>";
 		GameObject mb = Make("MenuButton");
+		mb.AddComponent<BoxCollider>();
 		mb.AddComponent<TextButton>().m_isEnabledd = false;
 		mb.AddComponent<MouseOverHighlight>();
 		Renderer hl = Add<MeshRenderer>("Highlight", mb);
@@ -263,6 +270,12 @@ public class MenuTests : SceneTest
 		Color grey = Color.grey;
 		grey.a = 150f / 255f;
 		Assert.Equal(grey, hl.material.color);
+		Assert.False(hl.gameObject.activeSelf);
+		EngineHost.Hover(mb);
+		EngineHost.Frame();
+		Assert.True(hl.gameObject.activeSelf);
+		EngineHost.Leave(mb);
+		EngineHost.Frame();
 		Assert.False(hl.gameObject.activeSelf);
 		Assert.True(off.activeSelf && !on.activeSelf);
 		EngineHost.Hover(sb);

@@ -76,7 +76,10 @@ public class NameEntryTests : SceneTest
 		EngineHost.Frame(2);
 		Assert.True(gi);
 		Assert.Null(table.GetStringValue("namef"));
-		Assert.Empty(EngineHost.Errors);
+		Assert.Equal("Hiyoko", EngineHost.OpenKeyboard.text);
+		EngineHost.TypeText("Piyo");
+		EngineHost.FinishKeyboard();
+		AssertFinished("Piyo");
 	}
 
 	[Fact]

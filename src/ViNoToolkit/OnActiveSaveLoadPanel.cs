@@ -216,7 +216,7 @@ namespace ViNoToolkit{
 					Renderer renderer = child.GetComponent<Renderer>();
 					Material material = renderer.material;
 					material.mainTexture = Resources.Load("UI/UI_popUp_saveScrn_frameEmpty") as Texture2D;
-					material.color = Color.white;
+					material.color = selected ? Color.yellow : Color.white;
 		    		renderer.material = material;
 		    	}
 		    }
