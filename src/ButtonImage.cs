@@ -70,11 +70,13 @@ public class ButtonImage : MonoBehaviour
                         fileName = fileName0 + "Buttons_13";
                         break;
                     case Button.L2:
+                        fileName = fileName0 + "Buttons_14";
                         break;
                     case Button.R1:
                         fileName = fileName0 + "Buttons_15";
                         break;
                     case Button.R2:
+                        fileName = fileName0 + "Buttons_16";
                         break;
                 }
                 renderer.sharedMaterial.mainTexture = Resources.Load<Texture2D>(fileName);

@@ -115,7 +115,8 @@ public class CloudSaveManager : SaveManager
 		int slot = SaveUtils.GetCloudSlotForFileName(sr.fileName);
        	Debug.Log(":-) CloudSlot = " + slot + " bytes lenght = " + bytes.Length);
 		isSaveRequest = true;
-		if (Sony.NP.TusTss.SetTusData(slot, bytes) != Sony.NP.ErrorCode.OK)
+		Sony.NP.ErrorCode error = Sony.NP.TusTss.SetTusData(slot, bytes);
+		if (error != Sony.NP.ErrorCode.OK && error != Sony.NP.ErrorCode.OK_ASYNC_QUEUED)
 			OnTusTssError(null);
 	}
 	
@@ -143,6 +144,9 @@ public class CloudSaveManager : SaveManager
 			else
 			{
 				error = Sony.NP.TusTss.RequestTusDataForUser(slot, UserManager.GetInstance().userProfile.npID);
+				// A queued request is sent: its answer comes as a message.
+				if (error == Sony.NP.ErrorCode.OK_ASYNC_QUEUED)
+					error = Sony.NP.ErrorCode.OK;
 			}
 		}
 

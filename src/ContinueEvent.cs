@@ -246,6 +246,8 @@ public class ContinueEvent : MonoBehaviour
 
             CloudSaveManager.GetInstance().Save(saveJob);
         }
+        else
+            uilock--;
 
         StartCoroutine(DoSave());
         

@@ -60,12 +60,14 @@ public class FEUITextMeshLoc : MonoBehaviour {
         //else use the ViNoTextBox
         if (m_tm != null)
         {
+            string locStr = m_startStr;
             foreach (Match match in Regex.Matches(m_startStr, @"(?<=\{)(.*?)(?=\})"))
             {
                 string outStr = "!!STRING NOT FOUND!!";
                 if (Localisation.Instance.m_curLoc.TryGetValue("{" + match.Value + "}", out outStr))
                 {
-                    m_tm.text = m_startStr.Replace("{" + match.Value + "}", outStr);
+                    locStr = locStr.Replace("{" + match.Value + "}", outStr);
+                    m_tm.text = locStr;
                 }
             }
         }

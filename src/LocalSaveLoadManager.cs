@@ -39,7 +39,7 @@ public class LocalSaveLoadManager : SaveManager
         {
             Directory.CreateDirectory(Application.persistentDataPath + "/" + dirName);
         }
-        catch (IOException Err)
+        catch (System.Exception Err) when (Err is IOException || Err is System.UnauthorizedAccessException)
         {
             Debug.Log("Error saving " + Err.ToString());
         }
@@ -52,6 +52,11 @@ public class LocalSaveLoadManager : SaveManager
                 {
                     vheckSave.Write(byteArray, 0, byteArray.Length);
                     ViNoDebugger.Log("SaveInfo", "File written.");
+                }
+                catch (IOException Err)
+                {
+                    Debug.Log("Error saving " + Err.ToString());
+                    saveJobs[0].failed = true;
                 }
                 finally
                 {
@@ -67,9 +72,17 @@ public class LocalSaveLoadManager : SaveManager
                 }
             }
         }
-        catch (IOException Err)
+        catch (System.Exception Err) when (Err is IOException || Err is System.UnauthorizedAccessException)
         {
             Debug.Log("Error saving " + Err.ToString());
+            // The file could not be created or closed: the request ends as a failed write does.
+            saveJobs[0].failed = true;
+            saveJobs[0].saveRequests.RemoveAt(0);
+            if (saveJobs[0].saveRequests.Count == 0)
+            {
+                SaveJobFinished(saveJobs[0]);
+            }
+            IsSaving = false;
         }
     }
 

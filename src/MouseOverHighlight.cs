@@ -72,6 +72,8 @@ public class MouseOverHighlight : MonoBehaviour
     public void StopFlashSelection()
     {
         this.m_flash = false;
+        MouseOverHighlight.m_someoneFlashing = false;
+        m_shouldHighlight = false;
     }
 
     public void ForceOffHighlight()

@@ -35,12 +35,12 @@ public class NameInputText : MonoBehaviour {
     public void SetText(string name)
     {
         this.m_nameInput = name;
-        _textMesh.text.Replace(_cursorChar, string.Empty);
+        _textMesh.text = _textMesh.text.Replace(_cursorChar, string.Empty);
     }
 
     public string GetText()
     {
-        _textMesh.text.Replace(_cursorChar, string.Empty);
+        _textMesh.text = _textMesh.text.Replace(_cursorChar, string.Empty);
         return this.m_nameInput;
     }
 }

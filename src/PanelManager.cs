@@ -48,7 +48,8 @@ public class PanelManager : MonoBehaviour
         {
             activePanels[ii].setActive(false);
         }
-        activePanels[activePanels.Count - 1].setActive(true);
+        if (activePanels.Count > 0)
+            activePanels[activePanels.Count - 1].setActive(true);
     }
 
     private static PanelManager _instance;
@@ -68,7 +69,8 @@ public class PanelManager : MonoBehaviour
     public void killInput()
     {
         m_killInput = true;
-        activePanels[activePanels.Count - 1].setActive(false);
+        if (activePanels.Count > 0)
+            activePanels[activePanels.Count - 1].setActive(false);
     }
 
     public void restoreInput()

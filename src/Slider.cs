@@ -59,7 +59,7 @@ public class Slider : MonoBehaviour
 
 	public void activate()
 	{
-		_labelText.color = new Color(255,0,90);
+		_labelText.color = new Color(1f, 0f, 90f / 255f);
 	}
 
 	public void deactivate()

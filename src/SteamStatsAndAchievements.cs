@@ -22,7 +22,7 @@ public class SteamStatsAndAchievements : MonoBehaviour
 	// Our GameID
 	private Steamworks.CGameID m_GameID;
 
-	// Did we get the stats from Steam?
+	// Did we ask Steam for the stats?
 	private bool m_bRequestedStats;
 	/// <summary>
 	/// Stays false until an OK stats callback arrives for this game, and Update stores nothing
@@ -70,6 +70,12 @@ public class SteamStatsAndAchievements : MonoBehaviour
 		if (!SteamManager.Initialized)
 		{
 			return;
+		}
+		
+		// Asks once for this user's stats; a request that was not sent is asked again next frame.
+		if (!m_bRequestedStats)
+		{
+			m_bRequestedStats = Steamworks.SteamUserStats.RequestCurrentStats();
 		}
 		
 		// Storing waits until stats have been received, so a pending m_bStoreStats is kept until

@@ -124,6 +124,10 @@ public class CloudSaveTests : SceneTest
 		Assert.False(popup.activeSelf);
 		Assert.True(panel.isActive());
 		Assert.False(CloudSaveManager.GetInstance().IsBusy());
+		Object.Destroy(ScenarioNode.Instance.gameObject);
+		EngineHost.Frame();
+		Sync();
+		Assert.True(panel.isActive());
 	}
 
 	[Fact]

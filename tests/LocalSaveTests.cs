@@ -106,6 +106,12 @@ public class LocalSaveTests : SceneTest
 		Assert.True(sl.isActive());
 		Assert.True(panel.activeSelf);
 		Assert.Empty(EngineHost.Errors);
+		Directory.Delete(Path.Combine(data, "HB"), true);
+		File.WriteAllText(Path.Combine(data, "HB"), "");
+		Save(1);
+		EngineHost.Frame();
+		Assert.True(sl.isActive());
+		Assert.Equal("No data", slots[1].descriptionTextEvtLis.text);
 	}
 
 	[Fact]

@@ -61,8 +61,12 @@ public class LocalisationTests : SceneTest
 		TextMesh tm = Add<TextMesh>("Label");
 		tm.text = "{FE:UI:BGM}";
 		tm.gameObject.AddComponent<FEUITextMeshLoc>();
+		TextMesh both = Add<TextMesh>("Both");
+		both.text = "{FE:UI:BGM} / {FE:UI:SFX}";
+		both.gameObject.AddComponent<FEUITextMeshLoc>();
 		EngineHost.Frame();
 		Assert.Equal("Music", tm.text);
+		Assert.Equal("Music / Sound", both.text);
 		var seen = new List<string>();
 		for (int i = 0; i < 7; i++)
 		{

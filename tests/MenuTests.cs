@@ -218,6 +218,12 @@ public class MenuTests : SceneTest
 		Step(1);
 		Step(1, key: KeyCode.RightArrow);
 		Assert.Equal(2, panel.m_currentItem);
+		panel.gameObject.SetActive(false);
+		Step(1);
+		PanelManager.Instance.killInput();
+		PanelManager.Instance.restoreInput();
+		Step(1);
+		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
@@ -277,6 +283,16 @@ public class MenuTests : SceneTest
 		EngineHost.Leave(mb);
 		EngineHost.Frame();
 		Assert.False(hl.gameObject.activeSelf);
+		mb.GetComponent<MouseOverHighlight>().FlashSelection();
+		EngineHost.Frame(20);
+		Assert.True(hl.gameObject.activeSelf);
+		mb.GetComponent<MouseOverHighlight>().StopFlashSelection();
+		EngineHost.Frame();
+		Assert.False(hl.gameObject.activeSelf);
+		EngineHost.Hover(mb);
+		EngineHost.Frame();
+		Assert.True(hl.gameObject.activeSelf);
+		EngineHost.Leave(mb);
 		Assert.True(off.activeSelf && !on.activeSelf);
 		EngineHost.Hover(sb);
 		Assert.True(on.activeSelf && !off.activeSelf);

@@ -60,7 +60,9 @@ public class PlatformTests : SceneTest
 		var steam = Add<SteamStatsAndAchievements>("Steam");
 		SteamHost.SendFailures = 1;
 		steam.UnlockHatofulAchievement("NEW_ACHIEVEMENT_1_15_BBLFull");
+		SteamHost.AppId = 2;
 		Assert.Equal("", Log(() => EngineHost.Frame(3)));
+		SteamHost.AppId = 1;
 		SteamHost.ReceiveStats(EResult.k_EResultOK);
 		Assert.Contains("Achievement 'NEW_ACHIEVEMENT_1_15_BBLFull' unlocked!", Log(() => EngineHost.Frame()));
 		Assert.Equal("", Log(() => EngineHost.Frame()));

@@ -83,11 +83,15 @@ public class StoryScreenTests : SceneTest
 		GameObject pad = Make("Pad");
 		pad.AddComponent<MeshRenderer>();
 		pad.AddComponent<ButtonImage>().button = ButtonImage.Button.CROSS;
+		GameObject l2 = Make("L2");
+		l2.AddComponent<MeshRenderer>();
+		l2.AddComponent<ButtonImage>().button = ButtonImage.Button.L2;
 		EngineHost.Frame(2);
 		Assert.Equal("a\nb\nc", tm.text);
 		Assert.Equal(-100f, co.transform.localPosition.y);
 		Assert.Equal(31, sized.fontSize);
 		Assert.Equal("Buttons_09", pad.GetComponent<Renderer>().sharedMaterial.mainTexture.name);
+		Assert.Equal("Buttons_14", l2.GetComponent<Renderer>().sharedMaterial.mainTexture.name);
 		Application.LoadLevel("Scene0408");
 		EngineHost.Frame(2);
 		Assert.Equal("Scene0408", level.GetComponent<GUIText>().text);
@@ -153,6 +157,7 @@ public class StoryScreenTests : SceneTest
 		menu.SetActive(false);
 		menu.AddComponent<OnEnableAndHideSystemUI>();
 		menu.SetActive(true);
+		EngineHost.Frame(3);
 		Assert.False(sys.systemUI.activeSelf);
 		Assert.False(ScriptEngineBehaviour.autoMode);
 		Assert.True(vm.freeze);

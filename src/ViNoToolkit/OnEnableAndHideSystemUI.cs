@@ -39,6 +39,7 @@ namespace ViNoToolkit{
 		
 		IEnumerator DelayHideSystem(float afterSec)
 		{
+			yield return new WaitForSeconds(afterSec);
 			SystemUIEvent sys = SystemUIEvent.Instance;
 			sys.HideSystemUI();
 			yield return null;
