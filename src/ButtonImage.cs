@@ -27,56 +27,55 @@ public class ButtonImage : MonoBehaviour
 	{
         Renderer renderer = GetComponent<Renderer>();
                 string fileName = string.Empty;
-                string fileName0 = string.Empty;
                 switch (button)
                 {
                     case Button.DPAD_UP:
-                        fileName = fileName0 + "Buttons_01";
+                        fileName = "Buttons_01";
                         break;
                     case Button.DPAD_RIGHT:
-                        fileName = fileName0 + "Buttons_02";
+                        fileName = "Buttons_02";
                         break;
                     case Button.DPAD_DOWN:
-                        fileName = fileName0 + "Buttons_03";
+                        fileName = "Buttons_03";
                         break;
                     case Button.DPAD_LEFT:
-                        fileName = fileName0 + "Buttons_04";
+                        fileName = "Buttons_04";
                         break;
                     case Button.LEFT_STICK:
-                        fileName = fileName0 + "Buttons_05";
+                        fileName = "Buttons_05";
                         break;
                     case Button.RIGHT_STICK:
-                        fileName = fileName0 + "Buttons_06";
+                        fileName = "Buttons_06";
                         break;
                     case Button.SELECT:
-                        fileName = fileName0 + "Buttons_07";
+                        fileName = "Buttons_07";
                         break;
                     case Button.START:
-                        fileName = fileName0 + "Buttons_08";
+                        fileName = "Buttons_08";
                         break;
                     case Button.CROSS:
-                        fileName = fileName0 + "Buttons_09";
+                        fileName = "Buttons_09";
                         break;
                     case Button.SQUARE:
-                        fileName = fileName0 + "Buttons_10";
+                        fileName = "Buttons_10";
                         break;
                     case Button.TRIANGLE:
-                        fileName = fileName0 + "Buttons_11";
+                        fileName = "Buttons_11";
                         break;
                     case Button.CIRCLE:
-                        fileName = fileName0 + "Buttons_12";
+                        fileName = "Buttons_12";
                         break;
                     case Button.L1:
-                        fileName = fileName0 + "Buttons_13";
+                        fileName = "Buttons_13";
                         break;
                     case Button.L2:
-                        fileName = fileName0 + "Buttons_14";
+                        fileName = "Buttons_14";
                         break;
                     case Button.R1:
-                        fileName = fileName0 + "Buttons_15";
+                        fileName = "Buttons_15";
                         break;
                     case Button.R2:
-                        fileName = fileName0 + "Buttons_16";
+                        fileName = "Buttons_16";
                         break;
                 }
                 renderer.sharedMaterial.mainTexture = Resources.Load<Texture2D>(fileName);

@@ -105,9 +105,7 @@ public class CloudSaveManager : SaveManager
 	{
        	Debug.Log(":-) CloudSaveManager::DoRealSave");
 
-		byte[] bytes = null;
-
-		bytes = sr.bytes;
+		byte[] bytes = sr.bytes;
 			
 		IsSaving = true;
 			

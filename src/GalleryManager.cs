@@ -181,7 +181,7 @@ public class GalleryManager : MonoBehaviour
 
 			Texture2D tex = Resources.Load("event/EndingImage_"+ending) as Texture2D;
 			m_endingImage.GetComponent<Renderer>().material.mainTexture = tex;
-			Vector3 scale = new Vector3((float)tex.width, (float)tex.height, 1.0f);
+			Vector3 scale = new Vector3(tex.width, tex.height, 1.0f);
 			m_endingImage.transform.localScale = scale;
 		}
 

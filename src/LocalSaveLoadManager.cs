@@ -29,9 +29,7 @@ public class LocalSaveLoadManager : SaveManager
     
     protected override void DoRealSave(SaveManager.SaveRequest sr)
     {
-        byte[] byteArray = null;
-
-            byteArray = sr.bytes;
+        byte[] byteArray = sr.bytes;
         int slot = SaveUtils.GetSlotForFileName(sr.fileName);
         Debug.Log(slot);
 

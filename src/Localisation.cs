@@ -131,8 +131,6 @@ public class Localisation : Singleton<Localisation>
                     foreach (Match match in Regex.Matches(line, @"(?<=\{)(.*?)(?=\})"))
                     {
                         string key = "{" + match.Value + "}";
-                        string tmpLine = line.Replace(key + ",", string.Empty);
-
                         //split the string into different languages
                         string[] spokenLines = line.Split('\t');
                         //add to the correct dictionary for this language

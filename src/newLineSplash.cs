@@ -10,7 +10,7 @@ public class newLineSplash : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		TextMesh t = gameObject.GetComponent< TextMesh >() as TextMesh;
+		TextMesh t = gameObject.GetComponent< TextMesh >();
 		// Turns literal backslash-n pairs into line breaks. Running every frame also converts text
 		// that is set later.
 		t.text = t.text.Replace ("\\n", "\n");

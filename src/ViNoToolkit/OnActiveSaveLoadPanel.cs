@@ -177,7 +177,7 @@ namespace ViNoToolkit{
 		m_pageItems = m_pages[m_currentPage].transform.childCount-1;
 		m_items = new GameObject[m_maxPages*m_pageItems];
 		
-		ContinueEvent[] cList = base.gameObject.GetComponentsInChildren<ContinueEvent> (true);
+		ContinueEvent[] cList = gameObject.GetComponentsInChildren<ContinueEvent> (true);
 		foreach (var c in cList) {
 			GameObject go = c.gameObject;
 			// Slot ids start at 1 and must be unique and no greater than pages times items.
