@@ -44,11 +44,11 @@ public class LocalSaveLoadManager : SaveManager
         try
         {
             string filePath = Application.persistentDataPath + "/" + dirName + "/" + sr.fileName;
-            using (FileStream vheckSave = new FileStream(filePath, FileMode.Create, FileAccess.Write))
+            using (FileStream saveFile = new FileStream(filePath, FileMode.Create, FileAccess.Write))
             {
                 try
                 {
-                    vheckSave.Write(byteArray, 0, byteArray.Length);
+                    saveFile.Write(byteArray, 0, byteArray.Length);
                     ViNoDebugger.Log("SaveInfo", "File written.");
                 }
                 catch (IOException Err)
@@ -58,7 +58,7 @@ public class LocalSaveLoadManager : SaveManager
                 }
                 finally
                 {
-                    vheckSave.Close();
+                    saveFile.Close();
                     saveJobs[0].saveRequests.RemoveAt(0);
 
                     if (saveJobs[0].saveRequests.Count == 0)

@@ -52,7 +52,7 @@ public class Slider : MonoBehaviour
 		
 		// Inverse of the Update mapping. For example, 0.6 with minValue 0.2 gives 1.3 * 0.5 - 0.65
 		// = 0.
-		localPos.x = _sliderLength * ((SliderPercent - minValue) / (1f - minValue)) - 0.65f;
+		localPos.x = _sliderLength * ((SliderPercent - minValue) / (1f - minValue)) + _minX;
 		
 		_knob.localPosition = localPos;
 	}

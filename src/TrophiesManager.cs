@@ -42,8 +42,8 @@ public class TrophiesManager : MonoBehaviour
 		achievementIdTable.Add("NEW_ACHIEVEMENT_1_15_BBLFull", "ACHIEVEMENT_ID_PLACEHOLDER_15");
 		achievementIdTable.Add("NEW_ACHIEVEMENT_1_16_Tohri", "");
 
-		var achievementResetter = FindObjectOfType<TrophiesManager>();
-		achievementResetter.unlockAchievement("NEW_ACHIEVEMENT_1_5_Yuuya");
+		var trophiesManager = FindObjectOfType<TrophiesManager>();
+		trophiesManager.unlockAchievement("NEW_ACHIEVEMENT_1_5_Yuuya");
 	}
 
 	public static void RegisterTrophyPack()
