@@ -128,7 +128,7 @@ public class CloudSaveManager : SaveManager
 		Sony.NP.ErrorCode error = Sony.NP.ErrorCode.OK_ASYNC_QUEUED;
         IsSaving = true;
 		
-		// retry until we've succeeded (or failed)
+		// One pass: every answer ends the loop, as a queued request counts as sent.
 		while(error == Sony.NP.ErrorCode.OK_ASYNC_QUEUED)
 		{
 			isSaveRequest = false;
